@@ -84,6 +84,7 @@ public class LevelTime : MonoBehaviour {
 	}
 
 	public void RestartTimer() {
+		youLose = false;
 		startTimer = true;
 		startLevelTime = (int)Time.time;
 		currentPlayTime = totalPlayTime;

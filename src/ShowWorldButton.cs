@@ -9,6 +9,7 @@ public class ShowWorldButton : MonoBehaviour, IPointerDownHandler
 	public int worldIndex = 0;
 	public string loadLevelName = string.Empty;
 	private bool worldLocked = false;
+	private string label = null;
 
 	void OnEnable()
 	{
@@ -38,9 +39,10 @@ public class ShowWorldButton : MonoBehaviour, IPointerDownHandler
 						levelCounter++;
 				}
 
-				// Appends to the existing text, so enabling the button again appends the count a
-				// second time.
-				textObj.text = textObj.text + " " + levelCounter + "/" + Scores.Instance.worlds[worldIndex].scores.Length;
+				// The count follows the button's own text, kept from the first enable.
+				if (label == null)
+					label = textObj.text;
+				textObj.text = label + " " + levelCounter + "/" + Scores.Instance.worlds[worldIndex].scores.Length;
 			}
 		}
 	}
