@@ -99,9 +99,10 @@ namespace UnityEngine {
 		internal static void Step() {
 			float dt = Time.deltaTime;
 			List<BoxCollider> boxes = Engine.Active<BoxCollider>().ToList();
-			foreach(Rigidbody body in Engine.Active<Rigidbody>()) {
-				BoxCollider own = body.gameObject.GetComponent<BoxCollider>();
-				if(body.isKinematic || !body.useGravity || own == null) {
+			List<(Rigidbody body, BoxCollider own)> bodies = Engine.Active<Rigidbody>()
+				.Select(b => (b, b.gameObject.GetComponent<BoxCollider>())).Where(b => b.Item2 != null).ToList();
+			foreach((Rigidbody body, BoxCollider own) in bodies) {
+				if(body.isKinematic || !body.useGravity) {
 					continue;
 				}
 				body.velocity.y -= Gravity * dt;
@@ -125,10 +126,9 @@ namespace UnityEngine {
 			}
 
 			HashSet<(BoxCollider, BoxCollider)> now = new HashSet<(BoxCollider, BoxCollider)>();
-			foreach(Rigidbody body in Engine.Active<Rigidbody>()) {
-				BoxCollider own = body.gameObject.GetComponent<BoxCollider>();
+			foreach((Rigidbody body, BoxCollider own) in bodies) {
 				foreach(BoxCollider box in boxes) {
-					if(own != null && box.gameObject != body.gameObject && Touching(own, box)) {
+					if(box.gameObject != body.gameObject && Touching(own, box)) {
 						now.Add((own, box));
 					}
 				}
