@@ -105,7 +105,7 @@ public class JobTests {
 		Assert.DoesNotContain("LevelLoadText", game.Screen);
 		game.Do("right", "click LoadLevelMenuButton");
 		Assert.Contains("== loadingScene", game.Screen);
-		Assert.Contains("== World0-Level1", game.Do("wait 0.02"));
+		Assert.Contains("== World0-Level1", game.Do("wait 0.04"));
 	}
 
 	[Fact]
@@ -143,25 +143,25 @@ public class JobTests {
 		Assert.Equal("Locked", Game.Material("LevelButton0-3", 1).name);
 		Assert.Contains("== levels_new", game.Do("press LevelButton0-3"));
 		Assert.Contains("== loadingScene", game.Do("press LevelButton0-2"));
-		Assert.Contains("== World0-Level2", game.Do("wait 0.02"));
+		Assert.Contains("== World0-Level2", game.Do("wait 0.04"));
 	}
 
 	[Fact]
 	public void Loading_TintsWithTheNextLevelsColoursAndLoadsIt() {
 		Game game = Game.New();
-		game.Do("click SetLanguageIndex 0", "right", "click LoadLevelMenuButton");
+		game.Do("click SetLanguageIndex 0", "right", "click LoadLevelMenuButton", "wait 0.02");
 		Assert.Equal("World0-Level1", GlobalVariables.nextLevelName);
-		Renderer logo = Game.Get<Renderer>("LoadingLogo");
-		Renderer ground = Game.Get<Renderer>("LoadingGround");
+		Assert.Contains("== loadingScene", game.Screen);
+		string[] screen = game.Do("look").Split('\n');
+		Assert.Contains(screen, line => line.StartsWith("LoadingLogo ") && line.EndsWith(" " + Game.Scores.worlds[0].mainColor));
+		Assert.Contains(screen, line => line.StartsWith("LoadingGround ") && line.EndsWith(" " + Game.Scores.worlds[0].groundColor));
 		Assert.Contains("== World0-Level1", game.Do("wait 0.02"));
-		Assert.Equal(Game.Scores.worlds[0].mainColor, logo.sharedMaterials[1].color);
-		Assert.Equal(Game.Scores.worlds[0].groundColor, ground.sharedMaterials[0].color);
 	}
 
 	[Fact]
 	public void LevelStart_ColoursRisingTilesAndTheCameraStartTheLevel() {
 		Game game = Game.New();
-		game.Do("click SetLanguageIndex 0", "right", "click LoadLevelMenuButton", "wait 0.02");
+		game.Do("click SetLanguageIndex 0", "right", "click LoadLevelMenuButton", "wait 0.04");
 		Assert.Contains("sound Sound.LevelStart = 1", game.Screen);
 		Assert.Equal(Game.Scores.worlds[0].mainColor, Game.Material("StartTile", 0).color);
 		Assert.Equal(Game.Scores.worlds[0].groundColor, Game.Material("GroundPlane", 0).color);
@@ -314,7 +314,7 @@ public class JobTests {
 		Assert.Equal(1, Time.timeScale);
 		Assert.Contains("player (0.00, 0.50, 0.00) white cube cannot move", game.Screen);
 		Assert.Contains("== loadingScene", game.Do("click LoadLevel menu"));
-		Assert.Contains("== menu", game.Do("wait 0.02"));
+		Assert.Contains("== menu", game.Do("wait 0.04"));
 		game.Do("click QuitGame");
 		Assert.True(game.Host.Ended);
 	}

@@ -360,13 +360,13 @@ namespace UnityEngine.SceneManagement {
 
 	/// <summary>
 	/// The host registers the scenes by build index and name, a builder each. A load takes effect
-	/// at the end of the frame: every object not kept by DontDestroyOnLoad is disabled and
-	/// destroyed, then the builder runs.
+	/// at the end of the frame, an asynchronous one at the end of the next: every object not kept
+	/// by DontDestroyOnLoad is disabled and destroyed, then the builder runs.
 	/// </summary>
 	public static class SceneManager {
 		static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
 		static Scene active;
-		static int pending = -1;
+		static int pending = -1, due;
 
 		public static void Register(string name, Action build) {
 			scenes.Add((name, build));
@@ -380,6 +380,7 @@ namespace UnityEngine.SceneManagement {
 				return;
 			}
 			pending = sceneBuildIndex;
+			due = Engine.frameCount;
 		}
 
 		public static void LoadScene(string sceneName) {
@@ -388,10 +389,11 @@ namespace UnityEngine.SceneManagement {
 
 		public static void LoadSceneAsync(string sceneName) {
 			LoadScene(sceneName);
+			due++;
 		}
 
 		internal static void LoadPending() {
-			if(pending < 0) {
+			if(pending < 0 || Engine.frameCount < due) {
 				return;
 			}
 			int index = pending;
