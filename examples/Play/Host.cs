@@ -50,16 +50,11 @@ namespace Play {
 					Move(words[1], true);
 					break;
 				case "space":
-					Input.SetKeyDown(KeyCode.Space, true);
-					Engine.RunFrame();
-					Input.SetKeyDown(KeyCode.Space, false);
+					Press(KeyCode.Space);
 					Engine.Run(0.5f);
 					break;
 				case "key":
-					KeyCode key = Enum.Parse<KeyCode>(words[1], true);
-					Input.SetKeyDown(key, true);
-					Engine.RunFrame();
-					Input.SetKeyDown(key, false);
+					Press(Enum.Parse<KeyCode>(words[1], true));
 					break;
 				case "click":
 					Click(words[1], words.Skip(2).ToArray());
@@ -96,16 +91,20 @@ namespace Play {
 		static void Move(string direction, bool touch) {
 			string axis = direction == "left" || direction == "right" ? "Horizontal" : "Vertical";
 			float value = direction == "right" || direction == "up" ? 1 : -1;
-			if(touch) {
-				TCKInput.SetAxis(Scenes.TouchPad, axis, value);
-				Engine.RunFrame();
-				TCKInput.SetAxis(Scenes.TouchPad, axis, 0);
-			}else {
-				Input.SetAxis(axis, value);
-				Engine.RunFrame();
-				Input.SetAxis(axis, 0);
-			}
+			Action<float> push = touch ? v => TCKInput.SetAxis(Scenes.TouchPad, axis, v) : v => Input.SetAxis(axis, v);
+			push(value);
+			Engine.RunFrame();
+			push(0);
 			Engine.Run(1);
+		}
+
+		/// <summary>
+		/// Holds the key down for one frame.
+		/// </summary>
+		static void Press(KeyCode key) {
+			Input.SetKeyDown(key, true);
+			Engine.RunFrame();
+			Input.SetKeyDown(key, false);
 		}
 
 		/// <summary>

@@ -78,10 +78,7 @@ namespace Play {
 			ui.levelLoadButtonObj.SetActive(false);
 			ui.levelLoadText = Label("LevelLoadText", ui.levelLoadButtonObj, "");
 			Translated(ui.levelLoadText).basicUIComp = ui;
-			ui.scoreImages = Stars("Star", ui.levelLoadButtonObj);
-			ui.scroeEmpthySpriteWhite = Art("StarEmpty");
-			ui.scoreFullSpriteWhite = Art("StarWhite");
-			ui.scoreFullSpriteBlack = Art("StarBlack");
+			Stars(ui, "Star", ui.levelLoadButtonObj);
 			ui.languageUI = Panel("LanguagePanel", canvas);
 			Label("LanguageText", ui.languageUI, "English / Deutsch");
 			ui.settingsGUI = Panel("SettingsPanel", canvas);
@@ -106,8 +103,7 @@ namespace Play {
 			changer.worldIndex = 1;
 			changer.bPositionFromStartPoint = new Vector3(0, 0, 4);
 			changer.soundEmitter = changer.gameObject.AddComponent<StudioEventEmitter>();
-			Look(changer.gameObject, 2, Color.white);
-			Box(changer.gameObject, new Vector3(0, -0.5f, 0), Vector3.one, false);
+			Block(changer.gameObject, 2, Color.white);
 			GameObject world1 = Make("World2Platforms", new Vector3(1, 0, 6));
 			world1.AddComponent<ShowWorldPlatforms>().worldIndex = 1;
 			for(int level = 0; level < LevelsPerWorld; level++) {
@@ -121,9 +117,8 @@ namespace Play {
 			platform.basicUIComp = ui;
 			platform.worldIndex = world;
 			platform.levelUnlockValue = level;
-			platform.platformMesh = Look(platform.gameObject, 2, Color.white);
+			platform.platformMesh = Block(platform.gameObject, 2, Color.white);
 			platform.lockedMaterial = locked;
-			Box(platform.gameObject, new Vector3(0, -0.5f, 0), Vector3.one, false);
 		}
 
 		/// <summary>
@@ -196,8 +191,7 @@ namespace Play {
 
 			SwitchColor colorSwitch = Make("SwitchTile", new Vector3(0, 0, 1)).AddComponent<SwitchColor>();
 			colorSwitch.colorChangingParticle = new[] { Particle("SwitchFX0"), Particle("SwitchFX1") };
-			Look(colorSwitch.gameObject, 3, Color.white);
-			Box(colorSwitch.gameObject, new Vector3(0, -0.5f, 0), Vector3.one, false);
+			Block(colorSwitch.gameObject, 3, Color.white);
 			Platform blackCube = Tile<Platform>("BlackCube", 0, 2, black, cube);
 
 			colorChangingPlatform changing = Tile<colorChangingPlatform>("ColorTile", 2, 1, white, cube);
@@ -270,10 +264,7 @@ namespace Play {
 			ui.loseTextInfo = Label("LoseText", ui.loseGUI, "");
 			ui.winGUI = Panel("WinPanel", canvas);
 			ui.winText = Label("WinText", ui.winGUI, "");
-			ui.scoreImages = Stars("WinStar", ui.winGUI);
-			ui.scroeEmpthySpriteWhite = Art("StarEmpty");
-			ui.scoreFullSpriteWhite = Art("StarWhite");
-			ui.scoreFullSpriteBlack = Art("StarBlack");
+			Stars(ui, "WinStar", ui.winGUI);
 			return ui;
 		}
 
@@ -337,8 +328,7 @@ namespace Play {
 			T tile = gameObject.AddComponent<T>();
 			tile.platformColor = color;
 			tile.platformShape = shape;
-			tile.renderComp = Look(gameObject, 2, color == Player.ColorEnum.white ? Color.white : Color.black);
-			Box(gameObject, new Vector3(0, -0.5f, 0), Vector3.one, false);
+			tile.renderComp = Block(gameObject, 2, color == Player.ColorEnum.white ? Color.white : Color.black);
 			return tile;
 		}
 
@@ -400,6 +390,16 @@ namespace Play {
 			return Enumerable.Range(1, 3).Select(i => Picture(name + i, parent, Art("StarEmpty"))).ToArray();
 		}
 
+		/// <summary>
+		/// A BasicUI's three star images and the sprites that it shows in them.
+		/// </summary>
+		static void Stars(BasicUI ui, string name, GameObject parent) {
+			ui.scoreImages = Stars(name, parent);
+			ui.scroeEmpthySpriteWhite = Art("StarEmpty");
+			ui.scoreFullSpriteWhite = Art("StarWhite");
+			ui.scoreFullSpriteBlack = Art("StarBlack");
+		}
+
 		static Sprite Art(string name) {
 			return new Sprite { name = name };
 		}
@@ -411,6 +411,15 @@ namespace Play {
 		static MeshRenderer Look(GameObject gameObject, int materials, Color color) {
 			MeshRenderer renderer = gameObject.AddComponent<MeshRenderer>();
 			renderer.materials = Enumerable.Range(0, materials).Select(i => Paint(color, gameObject.name)).ToArray();
+			return renderer;
+		}
+
+		/// <summary>
+		/// A tile's body: its look, and a unit box below its top.
+		/// </summary>
+		static MeshRenderer Block(GameObject gameObject, int materials, Color color) {
+			MeshRenderer renderer = Look(gameObject, materials, color);
+			Box(gameObject, new Vector3(0, -0.5f, 0), Vector3.one, false);
 			return renderer;
 		}
 
