@@ -114,6 +114,11 @@ public class FallCollider : MonoBehaviour {
 	/// </summary>
 	/// <param name="player"></param>
 	public void Restart(Player player) {
+		// While this collider's restart is pending, a second one (handed on by another collider) is
+		// ignored.
+		if(startTimer) {
+			return;
+		}
 		// A negative worldIndex skips the wrong-step sound.
 		if(SoundManager.Instance != null && LevelData.Instance.worldIndex >= 0) {
 			SoundManager.Instance.Wrong();

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +25,15 @@ public class RuleTests {
 		game.Do("up");
 		Assert.Contains("sound Sound.Wrong = 1", game.Screen);
 		Assert.False(changing.hited);
+	}
+
+	[Fact]
+	public void Falling_AfterAWrongStepRestartsTheLevelOnce() {
+		Game game = Game.InLevel();
+		game.Do("wait 0.9");
+		string screens = game.Do("down") + game.Do("wait 3");
+		Assert.Single(Regex.Matches(screens, "sound Sound.Wrong = 1"));
+		Assert.Contains("player (0.00, 0.50, 0.00) white cube can move", game.Screen);
 	}
 
 	[Fact]
