@@ -155,7 +155,10 @@ public class BasicUI : MonoBehaviour {
 
 				ShowScoreImages(scoreValue);
 
-				Scores.Instance.worlds[worldIndex].levelCounter = levelNumber;
+				// The counter only grows, so winning an earlier level again locks no later one.
+				if(Scores.Instance.worlds[worldIndex].levelCounter < levelNumber){
+					Scores.Instance.worlds[worldIndex].levelCounter = levelNumber;
+				}
 				Scores.Instance.worlds[worldIndex].scores[levelNumber - 1].bestTime = timeController.GetScore();
 				Scores.Instance.worlds[worldIndex].scores[levelNumber - 1].maxTime = timeController.totalPlayTime;
 
@@ -324,9 +327,9 @@ public class BasicUI : MonoBehaviour {
 				}else if(!levelLocked){
 					levelLoadText.text = "Level " + (levelLoadWorldIndex + 1) + "-" + (levelUnlockIndex + 1);
 
-					// Score is the share of maxTime saved against the best time; a maxTime of 0
-					// divides by zero in floating point.
-					float score = ((float)(Scores.Instance.worlds[levelLoadWorldIndex].scores[levelUnlockIndex].maxTime - Scores.Instance.worlds[levelLoadWorldIndex].scores[levelUnlockIndex].bestTime) / (float) Scores.Instance.worlds[levelLoadWorldIndex].scores[levelUnlockIndex].maxTime); 
+					// Score is the share of maxTime saved against the best time; a bestTime of 0
+					// counts as unplayed and gives no stars.
+					float score = Scores.Instance.worlds[levelLoadWorldIndex].scores[levelUnlockIndex].bestTime == 0 ? 0 : ((float)(Scores.Instance.worlds[levelLoadWorldIndex].scores[levelUnlockIndex].maxTime - Scores.Instance.worlds[levelLoadWorldIndex].scores[levelUnlockIndex].bestTime) / (float) Scores.Instance.worlds[levelLoadWorldIndex].scores[levelUnlockIndex].maxTime); 
 					ShowMenuScoreImages(score);
 				}
 			}

@@ -131,6 +131,10 @@ public class FallCollider : MonoBehaviour {
 		startFallTime = Time.time;
 		if(timer != null)
 			timer.startTimer = false;
+		// A target that forwarding has just activated has not run Start yet, so its data is
+		// looked up here.
+		if(data == null)
+			data = LevelData.Instance;
 		StartCoroutine(ReActivateAllPlatforms());
 	}
 

@@ -123,15 +123,13 @@ public class Player : MonoBehaviour
 
             if (playerColor == ColorEnum.white)
             {
-                // The lerp factor is elapsed seconds, not divided by colorChangingTime, so the
-                // blend reaches full colour after one second whatever the duration.
-                Color color = Color.Lerp(whiteMaterial.color, blackMaterial.color, Time.time - startColorChangeTime);
+                Color color = Color.Lerp(whiteMaterial.color, blackMaterial.color, (Time.time - startColorChangeTime) / colorChangingTime);
                 blendShapeMehsRender.material.color = color;
                 cubeMeshRenderer.material.color = color;
             }
             else if (playerColor == ColorEnum.black)
             {
-                Color color = Color.Lerp(blackMaterial.color, whiteMaterial.color, Time.time - startColorChangeTime);
+                Color color = Color.Lerp(blackMaterial.color, whiteMaterial.color, (Time.time - startColorChangeTime) / colorChangingTime);
                 blendShapeMehsRender.material.color = color;
                 cubeMeshRenderer.material.color = color;
             }
@@ -179,9 +177,7 @@ public class Player : MonoBehaviour
                 // to it and no hop happens.
                 targetPos = gameObject.transform.position;
 
-                // The touch pad's horizontal sign is inverted compared to the keyboard axis here,
-                // while vertical matches.
-                if (Input.GetAxis("Horizontal") > 0 || TouchControlsKit.TCKInput.GetAxis(touchPadName, "Horizontal") <= -0.8) // only one direction is good, moveing on diagonals is not allowed (for the first version)
+                if (Input.GetAxis("Horizontal") > 0 || TouchControlsKit.TCKInput.GetAxis(touchPadName, "Horizontal") >= 0.8) // only one direction is good, moveing on diagonals is not allowed (for the first version)
                 {
                     Debug.DrawRay(gameObject.transform.position, Vector3.right, Color.black, 1f);
                     // A hit within one unit on movingLayerMask blocks the step, so the move, the
@@ -195,7 +191,7 @@ public class Player : MonoBehaviour
                         rotationVector = new Vector3(0, 0, -5);
                     }
                 }
-                else if (Input.GetAxis("Horizontal") < 0 || TouchControlsKit.TCKInput.GetAxis(touchPadName, "Horizontal") >= 0.8) // only one direction is good, moveing on diagonals is not allowed (for the first version)
+                else if (Input.GetAxis("Horizontal") < 0 || TouchControlsKit.TCKInput.GetAxis(touchPadName, "Horizontal") <= -0.8) // only one direction is good, moveing on diagonals is not allowed (for the first version)
                 {
                     Debug.DrawRay(gameObject.transform.position, Vector3.left, Color.black, 1f);
                     if(!Physics.Raycast(targetPos, Vector3.left, 1f, movingLayerMask))
@@ -515,13 +511,11 @@ public class Player : MonoBehaviour
     {
         if (movingCounter < 1) // if no input is pressend
         {
-            // Each test alone is almost always true, and they are joined by OR, so this returns
-            // true whenever the player rests on a tile and has not hopped since landing.
-            if ((setTargetPos && Input.GetAxis("Horizontal") == 0) || // keyboard input
-                (setTargetPos && Input.GetAxis("Vertical") == 0) || // keyboard input
-                (setTargetPos && TouchControlsKit.TCKInput.GetAxis(touchPadName, "Vertical") <= 0.1) || // TouchControls input
-                (setTargetPos && TouchControlsKit.TCKInput.GetAxis(touchPadName, "Vertical") >= -0.1) || // TouchControls input
-                (setTargetPos && TouchControlsKit.TCKInput.GetAxis(touchPadName, "Horizontal") <= 0.1) || // TouchControls input
+            if ((setTargetPos && Input.GetAxis("Horizontal") == 0) && // keyboard input
+                (setTargetPos && Input.GetAxis("Vertical") == 0) && // keyboard input
+                (setTargetPos && TouchControlsKit.TCKInput.GetAxis(touchPadName, "Vertical") <= 0.1) && // TouchControls input
+                (setTargetPos && TouchControlsKit.TCKInput.GetAxis(touchPadName, "Vertical") >= -0.1) && // TouchControls input
+                (setTargetPos && TouchControlsKit.TCKInput.GetAxis(touchPadName, "Horizontal") <= 0.1) && // TouchControls input
                 (setTargetPos && TouchControlsKit.TCKInput.GetAxis(touchPadName, "Horizontal") >= -0.1)) // TouchControls input
             {
                 // Marks input as pending so FixedUpdate waits for a release before allowing the

@@ -31,8 +31,6 @@ public class ShowLevelButton : MonoBehaviour, IPointerDownHandler
 				levelLocked = true;
 			}
 
-			// alwaysLocked takes this branch even when textObj is null, and then the text
-			// assignment would fail.
 			if (levelLocked && textObj != null || alwaysLocked)
 			{
                 if (platformMesh != null && lockedMaterial != null)
@@ -42,15 +40,18 @@ public class ShowLevelButton : MonoBehaviour, IPointerDownHandler
                     platformMesh.materials = tempMatArray;
                 }
 
-				textObj.text = "Level " + (worldIndex + 1) + "-" + (levelUnlockValue + 1) + "\nLocked";
+				if (textObj != null)
+				{
+					textObj.text = "Level " + (worldIndex + 1) + "-" + (levelUnlockValue + 1) + "\nLocked";
+				}
 				HideScoreImages();
 			}
 			else if (!levelLocked)
 			{
 				textObj.text = "Level " + (worldIndex + 1) + "-" + (levelUnlockValue + 1);
 				// The fraction of maxTime saved. Example: maxTime 60 and bestTime 20 give 0.67,
-				// which earns two stars. A maxTime of 0 gives NaN, which shows no stars.
-				float score = (float)(Scores.Instance.worlds[worldIndex].scores[levelUnlockValue].maxTime - Scores.Instance.worlds[worldIndex].scores[levelUnlockValue].bestTime) / (float)Scores.Instance.worlds[worldIndex].scores[levelUnlockValue].maxTime;
+				// which earns two stars. A bestTime of 0 counts as unplayed and shows no stars.
+				float score = Scores.Instance.worlds[worldIndex].scores[levelUnlockValue].bestTime == 0 ? 0 : (float)(Scores.Instance.worlds[worldIndex].scores[levelUnlockValue].maxTime - Scores.Instance.worlds[worldIndex].scores[levelUnlockValue].bestTime) / (float)Scores.Instance.worlds[worldIndex].scores[levelUnlockValue].maxTime;
 				ShowScoreImages(score);
 			}
 		}

@@ -162,14 +162,13 @@ public class WorldChangingPlatform : MonoBehaviour {
 
         if (goToNextPoint == false && (this.startWaitingTime + this.waitingTime) < Time.time )
         {
-            goToNextPoint = true;
-
             Player p = other.gameObject.GetComponent(typeof(Player)) as Player;
 
-            this.startWaitingTime = Time.time;
-
+            // Only a player starts a trip; another collider leaves the platform waiting.
             if(p)
             {
+                goToNextPoint = true;
+                this.startWaitingTime = Time.time;
 				PlateMoveStart();
 
                 playerObject = p;

@@ -90,6 +90,8 @@ public class JobTests {
 	[Fact]
 	public void MenuHub_LevelPlatformsShowTheLoadButton() {
 		Game game = Game.New();
+		// Level 1-1 is open but never played.
+		Game.Scores.worlds[0].scores[0].maxTime = 30;
 		game.Do("click SetLanguageIndex 0", "right");
 		Assert.Contains("LevelLoadText: Level 1-1", game.Screen);
 		Assert.Contains("Star1: sprite StarEmpty", game.Screen);
@@ -134,10 +136,13 @@ public class JobTests {
 		Game.Scores.worlds[0].levelCounter = 1;
 		Game.Scores.worlds[0].scores[0].bestTime = 20;
 		Game.Scores.worlds[0].scores[0].maxTime = 30;
+		Game.Scores.worlds[0].scores[1].maxTime = 30;
 		game.Do("click SetLanguageIndex 0", "press WorldButton1");
 		Assert.Contains("LevelButton0-1: Level 1-1", game.Screen);
 		Assert.Contains("LevelButton0-1.Star1: sprite StarWhite", game.Screen);
 		Assert.Contains("LevelButton0-1.Star2: sprite StarEmpty", game.Screen);
+		// Level 1-2 is open but never played.
+		Assert.Contains("LevelButton0-2.Star1: sprite StarEmpty", game.Screen);
 		Assert.Contains("LevelButton0-3: Level 1-3 / Locked", game.Screen);
 		Assert.DoesNotContain("LevelButton0-3.Star1", game.Screen);
 		Assert.Equal("Locked", Game.Material("LevelButton0-3", 1).name);
@@ -185,8 +190,7 @@ public class JobTests {
 		game.Do("up");
 		Assert.Contains("player (1.00, 0.50, 0.00)", game.Screen);
 		Assert.DoesNotContain("Vib", game.Screen);
-		// The touch pad's horizontal axis is read the other way round from the keyboard's.
-		Assert.Contains("player (2.00, 0.50, 0.00)", game.Do("touch left"));
+		Assert.Contains("player (2.00, 0.50, 0.00)", game.Do("touch right"));
 		game.Do("space");
 		Assert.Contains("white sphere", game.Screen);
 		Assert.Contains("sound Sound.Shift Sphere = 1", game.Screen);
