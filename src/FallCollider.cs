@@ -46,9 +46,9 @@ public class FallCollider : MonoBehaviour {
 		GameObject timerObj = GameObject.FindGameObjectWithTag("TimeController");
 		if(timerObj != null)
 			timer = timerObj.GetComponent(typeof(LevelTime)) as LevelTime;
-		GameObject levelDateObj = GameObject.FindGameObjectWithTag("levelData");
-		if(levelDateObj != null)
-			data = levelDateObj.GetComponent(typeof(LevelData)) as LevelData;
+		GameObject levelDataObj = GameObject.FindGameObjectWithTag("levelData");
+		if(levelDataObj != null)
+			data = levelDataObj.GetComponent(typeof(LevelData)) as LevelData;
 		// Only a collider without a forwarding target builds the level at start, so a level with a
 		// chain of colliders builds once.
 		if(reactivateFallCollider != null) {

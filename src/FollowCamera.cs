@@ -54,8 +54,8 @@ public class FollowCamera : MonoBehaviour {
 			Vector3 direction = followingObject.transform.position - gameObject.transform.position;
 			direction = direction.normalized * movementSpeed;
 
-			Vector3 approximatemV = gameObject.transform.position + direction * Time.deltaTime;
-			float approximateDistance = Vector3.Distance(approximatemV, objectPos);
+			Vector3 approximatePos = gameObject.transform.position + direction * Time.deltaTime;
+			float approximateDistance = Vector3.Distance(approximatePos, objectPos);
 			// Snaps onto the target when one step would overshoot it, so the camera does not
 			// oscillate around it.
 			if(distance > approximateDistance) {

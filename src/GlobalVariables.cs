@@ -10,7 +10,7 @@ public class GlobalVariables : MonoBehaviour {
 	public static string nextLevelName = string.Empty;
 
 	// X,Z bleiben, Y wird nicht beachtet
-	public static float levelPlatformDawnYPos = -1.6f;
+	public static float levelPlatformDownYPos = -1.6f;
 
 	// Geschwindigkeit wie schnell gebeut wird.
 	public static float platformYMovingSpeed = 2.0f;

@@ -70,8 +70,8 @@ public class PingPongMovement : MonoBehaviour {
 			float distance = Vector3.Distance(targetPoint, currentPos);
 			Vector3 direction = targetPoint - currentPos;
 			direction = direction.normalized * movementSpeed;
-			Vector3 approximatemV = currentPos + direction * Time.deltaTime;
-			float approximateDistance = Vector3.Distance(approximatemV, currentPos);
+			Vector3 approximatePos = currentPos + direction * Time.deltaTime;
+			float approximateDistance = Vector3.Distance(approximatePos, currentPos);
 			// Ends the leg when the next step would overshoot or when within 0.01 units.
 			if(distance > approximateDistance && distance > 0.01f) {
 				PlateMoveStart();
@@ -83,9 +83,9 @@ public class PingPongMovement : MonoBehaviour {
 				PlateMoveEnd();
 				gameObject.transform.position = targetPoint;
 				if(playerObject) {
-					Vector3 vorrEndPoint = targetPoint;
-					vorrEndPoint.y = playerObject.transform.position.y;
-					playerObject.transform.position = vorrEndPoint;
+					Vector3 playerEndPos = targetPoint;
+					playerEndPos.y = playerObject.transform.position.y;
+					playerObject.transform.position = playerEndPos;
 				}
 				nextMovingTime = Time.time + waitingTime;
 				// wenn ein Spieler auf der Plattform steht, wird kurzer gestoppt damit sich die Plattformen nicht übereinander bewegen

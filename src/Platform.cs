@@ -37,7 +37,7 @@ public class Platform : MonoBehaviour {
 	/// <summary>
 	/// Raised and lowered positions for platforms without PingPongMovement.
 	/// </summary>
-	Vector3 dawnPos, normalPos;
+	Vector3 downPos, normalPos;
 
 	PingPongMovement pingPongMovementComponent;
 
@@ -45,16 +45,16 @@ public class Platform : MonoBehaviour {
 		pingPongMovementComponent = gameObject.GetComponent(typeof(PingPongMovement)) as PingPongMovement;
 		if(pingPongMovementComponent != null) {
 			pingPongMovementComponent.SetPositions();
-			// Platforms start lowered at levelPlatformDawnYPos and rise during the build;
+			// Platforms start lowered at levelPlatformDownYPos and rise during the build;
 			// shuttling ones start under point a.
 			Vector3 newPos = pingPongMovementComponent.aPosition;
-			newPos.y = GlobalVariables.levelPlatformDawnYPos;
+			newPos.y = GlobalVariables.levelPlatformDownYPos;
 			gameObject.transform.position = newPos;
 		}else {
 			normalPos = gameObject.transform.position;
-			dawnPos = gameObject.transform.position;
-			dawnPos.y = GlobalVariables.levelPlatformDawnYPos;
-			gameObject.transform.position = dawnPos;
+			downPos = gameObject.transform.position;
+			downPos.y = GlobalVariables.levelPlatformDownYPos;
+			gameObject.transform.position = downPos;
 		}
 		SetMaterialColorToLevelColor();
 	}
@@ -171,16 +171,16 @@ public class Platform : MonoBehaviour {
 			// Sinks beneath the point it is heading away from, i.e. where it currently stands.
 			if(pingPongMovementComponent.targetPoint == pingPongMovementComponent.aPosition) {
 				currentPosTarget = pingPongMovementComponent.bPosition;
-				currentPosTarget.y = GlobalVariables.levelPlatformDawnYPos;
+				currentPosTarget.y = GlobalVariables.levelPlatformDownYPos;
 
 			}else if(pingPongMovementComponent.targetPoint == pingPongMovementComponent.bPosition) {
 				currentPosTarget = pingPongMovementComponent.aPosition;
-				currentPosTarget.y = GlobalVariables.levelPlatformDawnYPos;
+				currentPosTarget.y = GlobalVariables.levelPlatformDownYPos;
 			}
 
 		}else {
 			isHighMoving = true;
-			currentPosTarget = dawnPos;
+			currentPosTarget = downPos;
 		}
 	}
 

@@ -269,15 +269,15 @@ public class Player : MonoBehaviour
             // with speed 1 and deltaTime 0.02 a step is 0.02, so it snaps once the remaining
             // distance is 0.02 or less.
             float distance = Vector3.Distance(targetPos, gameObject.transform.position); // les distance between the last frame and now
-            Vector3 newPos = (targetPos - gameObject.transform.position); // to know what way the player has to go
-            newPos = newPos.normalized * movementSpeed; // with the new normalized direction the player have the right speed
-            Vector3 targetPost = gameObject.transform.position + (newPos * Time.deltaTime); // getting his target position for the next frame
+            Vector3 direction = (targetPos - gameObject.transform.position); // to know what way the player has to go
+            direction = direction.normalized * movementSpeed; // with the new normalized direction the player have the right speed
+            Vector3 nextPos = gameObject.transform.position + (direction * Time.deltaTime); // getting his target position for the next frame
             // createt for the next if-condition that the player can have more then one units distance between two frames without putting a target position
-            float nextDistance = Vector3.Distance(targetPost, transform.position);
+            float nextDistance = Vector3.Distance(nextPos, transform.position);
 
             if (distance > nextDistance) // if he is far away from his target position he can go directly to his target position
             {
-                gameObject.transform.position += (newPos * Time.deltaTime); // move the player
+                gameObject.transform.position += (direction * Time.deltaTime); // move the player
             }
             else // if he can reach his position (with one or more units per frame) he can't go there with one unit per frame he has to go directly there 
             {

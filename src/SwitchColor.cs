@@ -10,7 +10,7 @@ public class SwitchColor : MonoBehaviour {
     public bool isActive = true;
     private Vector3 currentPosTarget;
     private bool isHighMoving;
-    private Vector3 dawnPos;
+    private Vector3 downPos;
     private Vector3 normalPos;
 
     void OnEnable()
@@ -18,9 +18,9 @@ public class SwitchColor : MonoBehaviour {
         // Remembers the raised position, then starts the tile sunk at the shared level Y until
         // MoveUp or StartBuilding is called.
         normalPos = gameObject.transform.position;
-        dawnPos = gameObject.transform.position;
-        dawnPos.y = GlobalVariables.levelPlatformDawnYPos;
-        gameObject.transform.position = dawnPos;
+        downPos = gameObject.transform.position;
+        downPos.y = GlobalVariables.levelPlatformDownYPos;
+        gameObject.transform.position = downPos;
         SetMaterialColorToLevelColor();
     }
 
@@ -99,7 +99,7 @@ public class SwitchColor : MonoBehaviour {
     public void MoveDown()
     {
         isHighMoving = true;
-        currentPosTarget = dawnPos;
+        currentPosTarget = downPos;
     }
 
     public void StartBuilding()

@@ -170,7 +170,7 @@ public class JobTests {
 		Assert.Contains("sound Sound.LevelStart = 1", game.Screen);
 		Assert.Equal(Game.Scores.worlds[0].mainColor, Game.Material("StartTile", 0).color);
 		Assert.Equal(Game.Scores.worlds[0].groundColor, Game.Material("GroundPlane", 0).color);
-		Assert.Equal(GlobalVariables.levelPlatformDawnYPos, Game.Height("EndTile"), 3);
+		Assert.Equal(GlobalVariables.levelPlatformDownYPos, Game.Height("EndTile"), 3);
 		game.Do("wait 0.2");
 		Assert.True(Game.Height("StartTile") > Game.Height("WhiteCube") && Game.Height("WhiteCube") > Game.Height("EndTile"));
 		Assert.Contains("cannot move", game.Screen);
@@ -209,7 +209,7 @@ public class JobTests {
 		Assert.True(Game.Get<Platform>("BlackSphere").hited);
 		game.Do("left", "wait 1");
 		Assert.Null(Game.Find("CollisionFX0(Clone)"));
-		Assert.Equal(GlobalVariables.levelPlatformDawnYPos, Game.Height("BlackSphere"), 3);
+		Assert.Equal(GlobalVariables.levelPlatformDownYPos, Game.Height("BlackSphere"), 3);
 
 		game.Do("left");
 		Assert.Contains("sound Sound.Wrong = 1", game.Screen);
@@ -232,7 +232,7 @@ public class JobTests {
 		Assert.Contains("ShapeImage: sprite BlackCube", game.Screen);
 		Assert.Equal(Color.white, Game.Get<Text>("ShapeButtonText").color);
 		game.Do("up", "space");
-		Assert.Equal(GlobalVariables.levelPlatformDawnYPos, Game.Height("SwitchTile"), 3);
+		Assert.Equal(GlobalVariables.levelPlatformDownYPos, Game.Height("SwitchTile"), 3);
 		Assert.Contains("black sphere", game.Screen);
 
 		game.Do("left", "wait 2");
