@@ -115,7 +115,7 @@ public class BasicUI : MonoBehaviour {
 
 			playGUI.SetActive(false);
 
-			LevelTime timeController = (LevelTime)GameObject.FindGameObjectWithTag("TimeController").GetComponent<LevelTime>();
+			LevelTime timeController = GameObject.FindGameObjectWithTag("TimeController").GetComponent<LevelTime>();
 
 			if(timeController != null){
 				if(SoundManager.Instance != null){

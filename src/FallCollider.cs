@@ -164,7 +164,7 @@ public class FallCollider : MonoBehaviour {
 			newPos.y = newPos.y + 0.5f;
 		}
 		player.gameObject.transform.position = newPos;
-		player.rotatorObject.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+		player.rotatorObject.transform.rotation = Quaternion.identity;
 	}
 
 	/// <summary>

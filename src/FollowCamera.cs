@@ -61,7 +61,7 @@ public class FollowCamera : MonoBehaviour {
 			if(distance > approximateDistance) {
 				gameObject.transform.position += direction * Time.deltaTime;
 			}else {
-				gameObject.transform.position = new Vector3(followObjPos.x, followObjPos.y, followObjPos.z);
+				gameObject.transform.position = followObjPos;
 			}
 
 		}

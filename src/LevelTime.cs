@@ -79,8 +79,7 @@ public class LevelTime : MonoBehaviour {
 	/// <returns></returns>
 	public int GetScore() {
 		// Score is the elapsed whole seconds since the timer last started.
-		int ti = (int)Time.time - startLevelTime;
-		return ti;
+		return (int)Time.time - startLevelTime;
 	}
 
 	public void RestartTimer() {

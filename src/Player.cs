@@ -283,7 +283,7 @@ public class Player : MonoBehaviour
             {
                 // Snapping keeps positions on exact whole-tile values; targetPos.y is the height
                 // from the start of the hop, so the upward jump force is not reflected here.
-                gameObject.transform.position = new Vector3(targetPos.x, targetPos.y, targetPos.z);
+                gameObject.transform.position = targetPos;
                 setTargetPos = true; // and he has reached his position to that he can jump again (or has to falling)
             }    
         }
@@ -355,7 +355,7 @@ public class Player : MonoBehaviour
 
         // Resets the roll left behind by the hop so the next one starts from a neutral
         // orientation.
-        rotatorObject.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+        rotatorObject.transform.rotation = Quaternion.identity;
 
         if (sphereAnimator && cubeAnimator)
         {

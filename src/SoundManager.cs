@@ -111,7 +111,7 @@ public class SoundManager : MonoBehaviour {
     {
 		if (soundEmitter != null)
 		{
-			soundEmitter.SetParameter ("Vib", (float)value);
+			soundEmitter.SetParameter ("Vib", value);
 		}
     }
 

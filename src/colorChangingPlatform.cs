@@ -80,12 +80,12 @@ public class colorChangingPlatform : Platform {
 				// step.
 				float value = Mathf.Lerp(0.15f, 0.85f, ((Time.time - lastChangeTime) / changingTime));
 				Color newColor = Color.Lerp(whiteMaterial.color, blackMaterial.color, value);
-				renderComp.material.color = newColor; ;
+				renderComp.material.color = newColor;
 			}else if(changeIndex == 3){
 
 				float value = Mathf.Lerp(0.15f, 0.85f, ((Time.time - lastChangeTime) / changingTime));
 				Color newColor = Color.Lerp(blackMaterial.color, whiteMaterial.color, value);
-				renderComp.material.color = newColor; ;
+				renderComp.material.color = newColor;
 			}
 		}
 	}
